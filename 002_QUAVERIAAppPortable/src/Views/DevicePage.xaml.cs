@@ -1,0 +1,32 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using QUAVERIA.App.Portable.Models;
+using QUAVERIA.App.Portable.ViewModels;
+
+namespace QUAVERIA.App.Portable.Views {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DevicePage : TabbedPage {
+        public DevicePage(Item item) {
+			InitializeComponent ();
+
+			// One view model backs all three tabs, so data loaded by any tab serves the others.
+			var viewModel = new DeviceChartViewModel (item);
+			Title = viewModel.Title;
+
+			Children.Add (CreateNavigationPage (new DeviceChartPage.Moisture (viewModel), "moisture_tab.png"));
+			Children.Add (CreateNavigationPage (new DeviceChartPage.Battery (viewModel), "battery_tab.png"));
+			Children.Add (CreateNavigationPage (new DeviceAlarmList (viewModel), "alarm_tab.png"));
+
+
+
+		}
+		private Page CreateNavigationPage(Page page, string imageSource) {
+			// The implicit string conversion makes the file name a tab icon; despite the method
+			// name, the page is returned unwrapped.
+			page.Icon = (FileImageSource)imageSource;
+			return page;
+		}
+
+
+	}
+}
