@@ -57,7 +57,7 @@ namespace QUAVERIA.App.Portable.Services
         /// </summary>
         public static String GetAlarmImageSource(AlarmEnum alarm)
         {
-            if ((alarm & AlarmEnum.Moisture) == AlarmEnum.Moisture)
+            if ((alarm & AlarmEnum.MC) == AlarmEnum.MC)
                 return "moisture.png";
             if ((alarm & AlarmEnum.Battery) == AlarmEnum.Battery)
                 return "battery.png";
