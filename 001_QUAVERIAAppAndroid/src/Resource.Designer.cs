@@ -3,6 +3,35 @@
 namespace QUAVERIA.App.Android {
 	public partial class Resource {
 		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f020000
+			public const int ic_notification = 2130837504;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class Layout {
+			
+			// aapt resource value: 0x7f030000
+			public const int Tabbar = 2130903040;
+			
+			// aapt resource value: 0x7f030001
+			public const int Toolbar = 2130903041;
+			
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
 		public partial class Style {
 			
 			static Style() {

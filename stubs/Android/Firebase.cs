@@ -1,0 +1,63 @@
+// Stand-in for Xamarin.Firebase (Firebase, Firebase.Iid, Firebase.Messaging): the token Firebase issues and the services it calls.
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+
+namespace Firebase
+{
+    public class FirebaseApp
+    {
+        public static FirebaseApp InitializeApp(Context context) => new FirebaseApp();
+    }
+}
+
+namespace Firebase.Iid
+{
+    public class FirebaseInstanceId
+    {
+        public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
+
+        /// <summary>
+        /// Null until Firebase issues a token, which it does some time after the first start.
+        /// </summary>
+        public string Token { get; set; }
+    }
+
+    public class FirebaseInstanceIdService : Service
+    {
+        public virtual void OnTokenRefresh()
+        {
+        }
+    }
+}
+
+namespace Firebase.Messaging
+{
+    public class FirebaseMessagingService : Service
+    {
+        public virtual void OnMessageReceived(RemoteMessage message)
+        {
+        }
+    }
+
+    public class RemoteMessage
+    {
+        readonly Notification notification;
+
+        public RemoteMessage(IDictionary<string, string> data, string title, string body)
+        {
+            Data = data;
+            notification = new Notification { Title = title, Body = body };
+        }
+
+        public IDictionary<string, string> Data { get; }
+
+        public Notification GetNotification() => notification;
+
+        public class Notification
+        {
+            public string Title { get; internal set; }
+            public string Body { get; internal set; }
+        }
+    }
+}
