@@ -17,6 +17,9 @@ namespace QUAVERIA.App.Portable
 		{
 			InitializeComponent();
 
+			DependencyService.Register<LocationDataStore>();
+			DependencyService.Register<DeviceDataStore>();
+
 			SetMainPage();
 		}
 

@@ -20,10 +20,10 @@ namespace QUAVERIA.App.Portable.Api
 		{
 			var request = WebRequest.CreateHttp(new Uri(BASE_URL, path));
 			request.Method = method;
+			request.Headers["Authorization"] = string.Format("JWT {0}", Settings.ApiKey);
 			if (data != null)
 			{
 				request.ContentType = "text/json";
-                request.Headers["Authorization"] = string.Format("JWT {0}", Settings.ApiKey);
 
 				var jsonBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data, new JsonSerializerSettings
 				{
