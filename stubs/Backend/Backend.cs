@@ -48,13 +48,20 @@ namespace QUAVERIA.Backend
         }
 
         readonly Data data;
+        readonly string keysPath;
         readonly Dictionary<string, List<DeviceDataResponse>> readings = new Dictionary<string, List<DeviceDataResponse>>();
 
         public ConcurrentDictionary<string, ApiKey> Keys { get; } = new ConcurrentDictionary<string, ApiKey>();
 
+        void SaveKeys() => File.WriteAllText(keysPath, JsonSerializer.Serialize(Keys));
+
         public Backend(string dataPath, DateTime started)
         {
             data = JsonSerializer.Deserialize<Data>(File.ReadAllText(dataPath));
+            // Keys outlast a restart, as the real service keeps them, in a file beside the data.
+            keysPath = Path.ChangeExtension(dataPath, ".keys.json");
+            if (File.Exists(keysPath))
+                Keys = JsonSerializer.Deserialize<ConcurrentDictionary<string, ApiKey>>(File.ReadAllText(keysPath));
             foreach (var pair in data.readings)
                 readings[pair.Key] = pair.Value.Select(r => new DeviceDataResponse
                 {
@@ -102,6 +109,7 @@ namespace QUAVERIA.Backend
                     return Results.Unauthorized();
                 var key = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
                 Keys[key] = new ApiKey { userName = request.userName, token = request.token, tokenType = request.tokenType, comment = request.comment };
+                SaveKeys();
                 context.Items["user"] = request.userName;
                 return Results.Json(new ApiKeyResponse { apiKey = key });
             });
@@ -113,6 +121,7 @@ namespace QUAVERIA.Backend
                     return Results.Unauthorized();
                 key.token = request.token;
                 key.tokenType = request.tokenType;
+                SaveKeys();
                 context.Items["user"] = key.userName;
                 context.Items["stored"] = $" token={key.token} tokenType={key.tokenType}";
                 return Results.Json(new ApiKeyResponse { apiKey = apiKey });
