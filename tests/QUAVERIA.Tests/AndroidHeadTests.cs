@@ -1,13 +1,22 @@
+using System.Collections.Generic;
 using System.Linq;
+using Android.App;
+using Android.Content;
 using Android.Gms.Common;
+using Firebase.Iid;
+using Firebase.Messaging;
 using Plugin.Toasts;
+using QUAVERIA.App.Android;
 using QUAVERIA.App.Portable.Views;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QUAVERIA.Tests
 {
     public class AndroidHeadTests
     {
+        static string[] Stack() => Phone.Navigation.Navigation.NavigationStack.Select(p => p.Title).ToArray();
+
         [Fact]
         public void Launch_WithoutKey_ShowsSignIn_AndWarnsWhenPlayServicesAreMissing()
         {
@@ -26,6 +35,71 @@ namespace QUAVERIA.Tests
             {
                 GoogleApiAvailability.Instance.Result = ConnectionResult.Success;
             }
+        }
+
+        [Fact]
+        public void Launch_FromNotification_OpensDevice_AndRegistersTheFirebaseToken()
+        {
+            var folder = Phone.SignIn();
+            var key = Phone.ApiKey;
+            ActivityThread.Pause();
+            Phone.Run();
+
+            Phone.Launch(folder, "MC-1001");
+            Phone.Until(() => Phone.Shown is DevicePage);
+            Assert.Equal(new[] { "Locations", "North Warehouse", "Drying Room", "MC-1001" }, Stack());
+
+            // No token was stored, and Firebase had one by the next launch: it goes to the backend.
+            ActivityThread.Pause();
+            Phone.Run();
+            Phone.Launch(folder, firebaseToken: "launch-token");
+            Assert.Equal("launch-token", Phone.Backend.Keys[key].token);
+        }
+
+        [Fact]
+        public void PushMessage_ShowsNotification_WhoseTapOpensDevice()
+        {
+            Phone.SignIn();
+            var message = new RemoteMessage(new Dictionary<string, string> { ["DeviceID"] = "MC-1002" }, "Battery", "Battery is low");
+            ActivityThread.StartService<MD2FirebaseMessagingService>(service => service.OnMessageReceived(message));
+            Phone.Run();
+
+            var shade = NotificationManager.FromContext(null);
+            var notification = shade.Notifications[0];
+            Assert.Equal(("Battery", "Battery is low", "id"), (notification.ContentTitle, notification.ContentText, notification.ChannelId));
+            Assert.Equal(NotificationImportance.High, shade.Channels["id"].Importance);
+            Assert.Equal(typeof(MainActivity), notification.ContentIntent.Intent.Component);
+            Assert.Equal("MC-1002", notification.ContentIntent.Intent.Extras.Get("DeviceID"));
+
+            ActivityThread.Tap(notification);
+            Phone.Until(() => Phone.Shown is DevicePage);
+            Assert.Equal(new[] { "Locations", "North Warehouse", "MC-1002" }, Stack());
+        }
+
+        [Fact]
+        public void TokenRefresh_StoresToken_SendsItWhenSignedIn_AndToastsANetworkError()
+        {
+            void Refresh(string token)
+            {
+                FirebaseInstanceId.Instance.Token = token;
+                ActivityThread.StartService<FirebaseIIDService>(service => service.OnTokenRefresh());
+                Phone.Run();
+            }
+
+            Phone.Launch();
+            Refresh("token-1");
+            var properties = Application.Current.Properties;
+            Assert.Equal(("token-1", "FCM"), (properties["Token"], properties["TokenType"]));
+            Assert.False(properties.ContainsKey("ApiKey"));
+
+            Phone.SignIn();
+            Refresh("token-2");
+            Assert.Equal(("token-2", "FCM"), (Phone.Backend.Keys[Phone.ApiKey].token, Phone.Backend.Keys[Phone.ApiKey].tokenType));
+
+            Application.Current.Properties["ApiKey"] = "unknown";
+            Refresh("token-3");
+            Assert.Equal("Failed to update device token to service", ToastNotification.Shown.Last().Description);
+            Assert.Equal("Network error", ToastNotification.Shown.Last().Title);
         }
     }
 }

@@ -45,5 +45,22 @@ namespace QUAVERIA.Tests
             Assert.Equal(T0.AddHours(5).AddMinutes(-10), shifted[0].startTime);
             Assert.Equal(T0.AddHours(4).AddMinutes(-10), shifted[1].endTime);
         }
+
+        [Fact]
+        public void LocationTree_BuildsNodesForLocationsDevicesAndConfigurations()
+        {
+            var location = new LocationTree(new LocationResponse { id = 2, parentId = 1, name = "Drying Room", comment = "Ground floor", access = PermissionStrings.ACCESS });
+            var device = new LocationTree(new DeviceRegistration { deviceId = "MC-1001", locationId = 2, deviceType = "MC", comment = "East wall" }, PermissionStrings.ALARM);
+            var typed = new LocationTree(2, new ConfigurationModel { deviceType = "MC" });
+            var anyType = new LocationTree(2, new ConfigurationModel());
+            var overriding = new LocationTree(2, new ConfigurationOverrideModel { deviceType = "MC", alarmFlags = AlarmEnum.MC | AlarmEnum.Battery });
+
+            Assert.Equal(("Drying Room", "Ground floor", "location", "ACCESS", 1, true), (location.name, location.comment, location.icon, location.access, location.parentId, location.hasChildren));
+            Assert.Equal(("MC-1001", "East wall", "device", "ALARM", 2, false), (device.name, device.comment, device.icon, device.access, device.parentId, device.hasChildren));
+            Assert.Equal(("Config", "Device Type: MC", "config", "ADMIN", 2, true), (typed.name, typed.comment, typed.icon, typed.access, typed.parentId, typed.config));
+            Assert.Equal("All device types", anyType.comment);
+            Assert.Equal(("Device Type: MC. Alarms: MC, Battery", AlarmEnum.MC | AlarmEnum.Battery), (overriding.comment, overriding.alarmFlags));
+            Assert.Equal(("Config", "config", "ADMIN", 2, true), (overriding.name, overriding.icon, overriding.access, overriding.parentId, overriding.config));
+        }
     }
 }
