@@ -15,8 +15,6 @@ namespace QUAVERIA.Tests
 {
     public class AndroidHeadTests
     {
-        static string[] Stack() => Phone.Navigation.Navigation.NavigationStack.Select(p => p.Title).ToArray();
-
         [Fact]
         public void Launch_WithoutKey_ShowsSignIn_AndWarnsWhenPlayServicesAreMissing()
         {
@@ -47,7 +45,7 @@ namespace QUAVERIA.Tests
 
             Phone.Launch(folder, "MC-1001");
             Phone.Until(() => Phone.Shown is DevicePage);
-            Assert.Equal(new[] { "Locations", "North Warehouse", "Drying Room", "MC-1001" }, Stack());
+            Assert.Equal(new[] { "Locations", "North Warehouse", "Drying Room", "MC-1001" }, Phone.Stack());
 
             // No token was stored, and Firebase had one by the next launch: it goes to the backend.
             ActivityThread.Pause();
@@ -73,7 +71,7 @@ namespace QUAVERIA.Tests
 
             ActivityThread.Tap(notification);
             Phone.Until(() => Phone.Shown is DevicePage);
-            Assert.Equal(new[] { "Locations", "North Warehouse", "MC-1002" }, Stack());
+            Assert.Equal(new[] { "Locations", "North Warehouse", "MC-1002" }, Phone.Stack());
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QUAVERIA.App.Portable.Api;
 using QUAVERIA.App.Portable.Models;
 using QUAVERIA.App.Portable.ViewModels;
 using QUAVERIA.App.Portable.Views;
@@ -16,8 +15,6 @@ namespace QUAVERIA.Tests
         static int AlertCount(string message) => Forms.Alerts.Count(a => a.Message == message);
 
         static void Press(string toolbarItem) => Phone.Do(() => ((IMenuItemController)Phone.Shown.ToolbarItems.Single(t => t.Text == toolbarItem || (t.IconImageSource as FileImageSource)?.File == toolbarItem)).Activate());
-
-        static string[] Stack() => Phone.Navigation.Navigation.NavigationStack.Select(p => p.Title).ToArray();
 
         [Fact]
         public void SignIn_RefusesWrongPassword_SubmitsOnlyWhenFilled_AndSavesTheKey()
@@ -99,20 +96,15 @@ namespace QUAVERIA.Tests
 
             Phone.Tap(0);
             Phone.Until(() => Phone.Shown is DevicePage);
-            Assert.Equal(new[] { "Locations", "North Warehouse", "Drying Room", "MC-1001" }, Stack());
+            Assert.Equal(new[] { "Locations", "North Warehouse", "Drying Room", "MC-1001" }, Phone.Stack());
 
             Phone.Do(() => Phone.Navigation.PopToRootAsync());
             var failed = AlertCount("Unable to load items.");
-            ApiCall.BASE_URL = new Uri("http://127.0.0.1:9/api/v1/");
-            try
+            Phone.WithoutBackend(() =>
             {
                 Phone.Do(() => Phone.Shown.FindByName<ListView>("ItemsListView").SendRefreshing());
                 Phone.Until(() => AlertCount("Unable to load items.") > failed);
-            }
-            finally
-            {
-                ApiCall.BASE_URL = Phone.BackendUrl;
-            }
+            });
         }
 
         [Fact]
@@ -142,6 +134,15 @@ namespace QUAVERIA.Tests
             var alarm = Assert.Single(alarms);
             Assert.Equal(("Battery alarm", "battery.png"), (alarm.Title, alarm.ImageSource));
             Assert.Matches(@"^\d\d/\d\d \d\d:\d\d-\d\d/\d\d \d\d:\d\d$", alarm.Description);
+
+            // A failed reload alerts and keeps what was shown.
+            var failed = AlertCount("Unable to load device data.");
+            Phone.WithoutBackend(() =>
+            {
+                Phone.Do(() => model.LoadItemsCommand.Execute(null));
+                Phone.Until(() => AlertCount("Unable to load device data.") > failed);
+            });
+            Assert.Equal(82, model.Data.Count);
         }
     }
 }

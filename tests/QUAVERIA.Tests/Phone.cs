@@ -97,9 +97,27 @@ namespace QUAVERIA.Tests
 
         public static Page Shown => Navigation.CurrentPage;
 
+        public static string[] Stack() => Navigation.Navigation.NavigationStack.Select(p => p.Title).ToArray();
+
         public static string ApiKey => (string)Application.Current.Properties["ApiKey"];
 
         public static ObservableCollection<Item> Items(Page page) => ((ItemsViewModel)page.BindingContext).Items;
+
+        /// <summary>
+        /// Runs the action with the backend out of reach, on a closed loopback port.
+        /// </summary>
+        public static void WithoutBackend(Action action)
+        {
+            ApiCall.BASE_URL = new Uri("http://127.0.0.1:9/api/v1/");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                ApiCall.BASE_URL = BackendUrl;
+            }
+        }
 
         /// <summary>
         /// Taps row N of the shown list.
