@@ -44,7 +44,7 @@ namespace QUAVERIA.Tests
 
         public static string NewDataFolder() => Directory.CreateTempSubdirectory("quaveria-").FullName;
 
-        public static MainActivity Launch(string dataFolder = null, string deviceId = null, string firebaseToken = null)
+        public static void Launch(string dataFolder = null, string deviceId = null, string firebaseToken = null)
         {
             Environment.SetEnvironmentVariable("ANDROID_APP_DATA", dataFolder ?? NewDataFolder());
             FirebaseInstanceId.Instance.Token = firebaseToken;
@@ -52,9 +52,8 @@ namespace QUAVERIA.Tests
             var intent = new Intent(null, typeof(MainActivity));
             if (deviceId != null)
                 intent.PutExtra("DeviceID", deviceId);
-            var activity = ActivityThread.Launch<MainActivity>(intent);
+            ActivityThread.Launch<MainActivity>(intent);
             Run();
-            return activity;
         }
 
         /// <summary>
