@@ -255,7 +255,7 @@ namespace Android.App
         {
             if (notification.AutoCancel)
                 NotificationManager.FromContext(Current).Cancel(notification);
-            NewIntent(notification.ContentIntent.Intent);
+            NewIntent(notification.ContentIntent.Send());
         }
 
         /// <summary>
@@ -274,19 +274,47 @@ namespace Android.App
     [Flags]
     public enum PendingIntentFlags
     {
+        UpdateCurrent = 0x8000000,
         OneShot = 0x40000000
     }
 
+    /// <summary>
+    /// A pending intent lives until it is sent, once when OneShot. Asking again for one with the
+    /// same request code and activity hands back the living one, keeping its old extras unless
+    /// UpdateCurrent puts the new intent's in.
+    /// </summary>
     public class PendingIntent
     {
-        PendingIntent(Intent intent)
+        static readonly Dictionary<(int, Type), PendingIntent> living = new Dictionary<(int, Type), PendingIntent>();
+
+        readonly (int, Type) key;
+        readonly PendingIntentFlags flags;
+
+        PendingIntent((int, Type) key, Intent intent, PendingIntentFlags flags)
         {
+            this.key = key;
             Intent = intent;
+            this.flags = flags;
         }
 
-        public Intent Intent { get; }
+        public Intent Intent { get; private set; }
 
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+        {
+            var key = (requestCode, intent.Component);
+            if (!living.TryGetValue(key, out var pending))
+                living[key] = pending = new PendingIntent(key, intent, flags);
+            else if (flags.HasFlag(PendingIntentFlags.UpdateCurrent))
+                pending.Intent = intent;
+            return pending;
+        }
+
+        internal Intent Send()
+        {
+            if (flags.HasFlag(PendingIntentFlags.OneShot))
+                living.Remove(key);
+            return Intent;
+        }
     }
 
     public class Notification

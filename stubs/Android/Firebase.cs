@@ -44,10 +44,14 @@ namespace Firebase.Messaging
     {
         readonly Notification notification;
 
+        /// <summary>
+        /// A message with neither title nor body is data-only: it has no notification payload.
+        /// </summary>
         public RemoteMessage(IDictionary<string, string> data, string title, string body)
         {
             Data = data;
-            notification = new Notification { Title = title, Body = body };
+            if (title != null || body != null)
+                notification = new Notification { Title = title, Body = body };
         }
 
         public IDictionary<string, string> Data { get; }
