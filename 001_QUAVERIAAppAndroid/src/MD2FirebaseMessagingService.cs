@@ -30,13 +30,13 @@ namespace QUAVERIA.App.Android
                     intent.PutExtra(item.Key, item.Value);
 
             // Request code 0 is shared by every notification, so each new one reuses the same
-            // pending intent slot.
-            var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot);
+            // pending intent slot; UpdateCurrent puts this message's extras in it.
+            var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
 
             var notificationBuilder = new Notification.Builder(this)
                 .SetSmallIcon(Resource.Drawable.ic_notification)
-                .SetContentTitle(message.GetNotification().Title)
-                .SetContentText(message.GetNotification().Body)
+                .SetContentTitle(message.GetNotification()?.Title)
+                .SetContentText(message.GetNotification()?.Body)
                 .SetAutoCancel(true)
                 .SetContentIntent(pendingIntent);
 

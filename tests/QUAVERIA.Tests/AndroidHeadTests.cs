@@ -57,10 +57,17 @@ namespace QUAVERIA.Tests
         [Fact]
         public void PushMessage_ShowsNotification_WhoseTapOpensDevice()
         {
+            void Push(string deviceId, string title, string body)
+            {
+                var message = new RemoteMessage(new Dictionary<string, string> { ["DeviceID"] = deviceId }, title, body);
+                ActivityThread.StartService<MD2FirebaseMessagingService>(service => service.OnMessageReceived(message));
+                Phone.Run();
+            }
+
             Phone.SignIn();
-            var message = new RemoteMessage(new Dictionary<string, string> { ["DeviceID"] = "MC-1002" }, "Battery", "Battery is low");
-            ActivityThread.StartService<MD2FirebaseMessagingService>(service => service.OnMessageReceived(message));
-            Phone.Run();
+            // The first notification is replaced before it is tapped: the tap opens the second's device.
+            Push("MC-1001", "Moisture", "Moisture is high");
+            Push("MC-1002", "Battery", "Battery is low");
 
             var shade = NotificationManager.FromContext(null);
             var notification = shade.Notifications[0];
@@ -72,6 +79,10 @@ namespace QUAVERIA.Tests
             ActivityThread.Tap(notification);
             Phone.Until(() => Phone.Shown is DevicePage);
             Assert.Equal(new[] { "Locations", "North Warehouse", "MC-1002" }, Phone.Stack());
+
+            // A data-only message still notifies, and its tap opens its device.
+            Push("MC-1001", null, null);
+            Assert.Equal("MC-1001", shade.Notifications[0].ContentIntent.Intent.Extras.Get("DeviceID"));
         }
 
         [Fact]
