@@ -66,6 +66,11 @@ namespace QUAVERIA.App.Android
         {
             try
             {
+                // Firebase can start this service before the app is loaded; there is then nowhere
+                // to keep the token.
+                if (Xamarin.Forms.Application.Current == null)
+                    return;
+
                 // Store latest token and type
                 Xamarin.Forms.Application.Current.Properties["Token"] = token;
                 // The upload only runs once an ApiKey has been saved; until then only the token is

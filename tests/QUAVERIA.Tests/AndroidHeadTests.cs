@@ -105,6 +105,14 @@ namespace QUAVERIA.Tests
             Refresh("token-2");
             Assert.Equal(("token-2", "FCM"), (Phone.Backend.Keys[Phone.ApiKey].token, Phone.Backend.Keys[Phone.ApiKey].tokenType));
 
+            // Firebase may start the service before the app is loaded: nothing is stored or toasted.
+            var app = Application.Current;
+            var toasts = ToastNotification.Shown.Count;
+            Application.Current = null;
+            Refresh("token-without-app");
+            Application.Current = app;
+            Assert.Equal(toasts, ToastNotification.Shown.Count);
+
             Application.Current.Properties["ApiKey"] = "unknown";
             Refresh("token-3");
             Assert.Equal("Failed to update device token to service", ToastNotification.Shown.Last().Description);
