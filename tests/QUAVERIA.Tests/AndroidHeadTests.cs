@@ -80,7 +80,7 @@ namespace QUAVERIA.Tests
             Phone.Until(() => Phone.Shown is DevicePage);
             Assert.Equal(new[] { "Locations", "North Warehouse", "MC-1002" }, Phone.Stack());
 
-            // A data-only message still notifies, and its tap opens its device.
+            // A data-only message still notifies, for its own device.
             Push("MC-1001", null, null);
             Assert.Equal("MC-1001", shade.Notifications[0].ContentIntent.Intent.Extras.Get("DeviceID"));
         }
