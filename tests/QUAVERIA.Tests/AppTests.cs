@@ -83,6 +83,16 @@ namespace QUAVERIA.Tests
             Phone.Until(() => Phone.Shown is LoginPage);
             Assert.False(Application.Current.Properties.ContainsKey("ApiKey"));
             Assert.Equal("demo", Phone.Shown.FindByName<Entry>("UsernameEntry").Text);
+
+            // The next sign-in loads the list afresh, with its own key.
+            var root = Phone.Navigation.RootPage;
+            Assert.Empty(Phone.Items(root));
+            Phone.Do(() =>
+            {
+                Phone.Shown.FindByName<Entry>("PasswordEntry").Text = "quaveria";
+                Phone.Shown.FindByName<Button>("LoginButton").SendClicked();
+            });
+            Phone.Until(() => Phone.Shown == root && Phone.Items(root).Count > 0);
         }
 
         [Fact]

@@ -69,6 +69,8 @@ namespace QUAVERIA.App.Portable.Views
 		async void Logout_Clicked(object sender, EventArgs e)
 		{
 			Application.Current.Properties.Remove("ApiKey");
+			// An empty list is loaded again by the next sign-in, for its own user.
+			viewModel.Items.Clear();
 			await Login();
 		}
 
