@@ -47,6 +47,15 @@ namespace QUAVERIA.Tests
             Assert.True(userName.IsEnabled && password.IsEnabled);
             Assert.Same(login, Phone.Shown);
 
+            // A reply without a key is refused too, and the fields stay usable.
+            Phone.WithBackendAnswering("{}", () =>
+            {
+                Phone.Do(() => password.SendCompleted());
+                Phone.Until(() => AlertCount("Login Failed") > refused + 1);
+            });
+            Assert.True(userName.IsEnabled && password.IsEnabled);
+            Assert.Same(login, Phone.Shown);
+
             Phone.Do(() =>
             {
                 password.Text = "quaveria";

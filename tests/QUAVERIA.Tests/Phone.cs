@@ -7,6 +7,7 @@ using Android.Content;
 using Android.OS;
 using Firebase.Iid;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using QUAVERIA.App.Android;
@@ -105,9 +106,22 @@ namespace QUAVERIA.Tests
         /// <summary>
         /// Runs the action with the backend out of reach, on a closed loopback port.
         /// </summary>
-        public static void WithoutBackend(Action action)
+        public static void WithoutBackend(Action action) => WithBackendAt(new Uri("http://127.0.0.1:9/api/v1/"), action);
+
+        /// <summary>
+        /// Runs the action against a service that answers every call with the given JSON.
+        /// </summary>
+        public static void WithBackendAnswering(string json, Action action)
         {
-            ApiCall.BASE_URL = new Uri("http://127.0.0.1:9/api/v1/");
+            using var other = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            other.Run(context => context.Response.WriteAsync(json));
+            other.Start();
+            WithBackendAt(new Uri(other.Urls.First() + "/api/v1/"), action);
+        }
+
+        static void WithBackendAt(Uri url, Action action)
+        {
+            ApiCall.BASE_URL = url;
             try
             {
                 action();

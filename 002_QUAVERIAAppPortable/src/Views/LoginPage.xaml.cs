@@ -59,12 +59,17 @@ namespace QUAVERIA.App.Portable.Views
 					response = await ApiCall.GenerateKeyAsync(authMobile);
 				}
 				catch(Exception) { UiEnabled = true; throw; }
-				// A response with no key leaves the input disabled and shows no alert.
+				// A response with no key is a refused sign-in.
 				if (response.apiKey != null)
 				{
 					Application.Current.Properties["ApiKey"] =  response.apiKey;
 					Application.Current.Properties["Username"] = Login.Username;
 					await Navigation.PopToRootAsync();
+				}
+				else
+				{
+					UiEnabled = true;
+					DisplayAlert("Invalid Credentials", "Login Failed", "OK");
 				}
 			}
 			catch(Exception)
