@@ -27,8 +27,9 @@ namespace QUAVERIA.App.Portable
 		{
 			Current.MainPage = new NavigationPage(new ItemsPage());
             // The subscriber is the new MainPage, so alerts bind to the current root.
-            MessagingCenter.Subscribe<MessagingCenterAlert>(Current.MainPage, "message", (alert) => {
-				Current.MainPage.DisplayAlert(alert.Title, alert.Message, alert.Cancel);
+            MessagingCenter.Subscribe<MessagingCenterAlert>(Current.MainPage, "message", async (alert) => {
+				await Current.MainPage.DisplayAlert(alert.Title, alert.Message, alert.Cancel);
+				alert.OnCompleted?.Invoke();
 			});
 		}
 

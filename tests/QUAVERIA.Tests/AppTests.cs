@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using QUAVERIA.App.Portable.Helpers;
 using QUAVERIA.App.Portable.Models;
 using QUAVERIA.App.Portable.ViewModels;
 using QUAVERIA.App.Portable.Views;
@@ -124,6 +125,11 @@ namespace QUAVERIA.Tests
                 Phone.Do(() => Phone.Shown.FindByName<ListView>("ItemsListView").SendRefreshing());
                 Phone.Until(() => AlertCount("Unable to load items.") > failed);
             });
+
+            // An alert's completion runs once it is dismissed.
+            var completed = false;
+            Phone.Do(() => MessagingCenter.Send(new MessagingCenterAlert { Title = "Error", Message = "Done", Cancel = "OK", OnCompleted = () => completed = true }, "message"));
+            Assert.True(completed);
         }
 
         [Fact]
