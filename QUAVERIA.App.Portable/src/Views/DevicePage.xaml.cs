@@ -13,16 +13,16 @@ namespace QUAVERIA.App.Portable.Views {
 			var viewModel = new DeviceChartViewModel (item);
 			Title = viewModel.Title;
 
-			Children.Add (CreateNavigationPage (new DeviceChartPage.Moisture (viewModel), "moisture_tab.png"));
-			Children.Add (CreateNavigationPage (new DeviceChartPage.Battery (viewModel), "battery_tab.png"));
-			Children.Add (CreateNavigationPage (new DeviceAlarmList (viewModel), "alarm_tab.png"));
+			Children.Add (SetTabIcon (new DeviceChartPage.Moisture (viewModel), "moisture_tab.png"));
+			Children.Add (SetTabIcon (new DeviceChartPage.Battery (viewModel), "battery_tab.png"));
+			Children.Add (SetTabIcon (new DeviceAlarmList (viewModel), "alarm_tab.png"));
 
 
 
 		}
-		private Page CreateNavigationPage(Page page, string imageSource) {
-			// The implicit string conversion makes the file name a tab icon; despite the method
-			// name, the page is returned unwrapped.
+		private Page SetTabIcon(Page page, string imageSource) {
+			// The implicit string conversion makes the file name a tab icon; the page is returned
+			// unwrapped.
 			page.Icon = (FileImageSource)imageSource;
 			return page;
 		}
