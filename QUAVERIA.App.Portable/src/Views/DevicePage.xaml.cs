@@ -23,7 +23,7 @@ namespace QUAVERIA.App.Portable.Views {
 		private Page SetTabIcon(Page page, string imageSource) {
 			// The implicit string conversion makes the file name a tab icon; the page is returned
 			// unwrapped.
-			page.Icon = (FileImageSource)imageSource;
+			page.Icon = imageSource;
 			return page;
 		}
 
