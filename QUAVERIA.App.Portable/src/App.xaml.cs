@@ -42,10 +42,10 @@ namespace QUAVERIA.App.Portable
 
 			var pages = new List<Page>();
 
-			var device_request = await ApiCall.GetDeviceAsync(deviceId);
-			pages.Add(new DevicePage(LocationDataStore.ConvertItem(device_request)));
+			var device = await ApiCall.GetDeviceAsync(deviceId);
+			pages.Add(new DevicePage(LocationDataStore.ConvertItem(device)));
 
-			int? current_location_id = device_request.locationId;
+			int? current_location_id = device.locationId;
             // The walk ends at a location whose parentId is null.
             while (current_location_id != null)
             {
